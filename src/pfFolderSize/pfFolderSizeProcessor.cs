@@ -504,6 +504,10 @@ namespace pfFolderSize
             PFFileSystemObjects.PFDirectoryStats dirEx;
 
             dirEx = _directoryStats;
+            if (dirEx == null)
+            {
+                return;
+            }
 
             _frm.treeviewFolders.Nodes.Clear();
             _frm.Refresh();
@@ -661,6 +665,10 @@ namespace pfFolderSize
         private void ResetTreeViewSelection()
         {
             TreeNode foundNode = null;
+            if (_frm.treeviewFolders.Nodes.Count == 0)
+            {
+                return;
+            }
 
             // Find the tree node for the folder that is being displayed
             if (PFFileSystemObjects.PFDirectory.FolderNamesAreEqual(_frm.treeviewFolders.Nodes[0].Tag.ToString(), _frm.txtSelectedFolder.Text))
