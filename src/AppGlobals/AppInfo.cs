@@ -28,13 +28,18 @@ namespace AppGlobals
         }
 
         /// <summary>
-        /// The full path of the entry assembly.
+        /// The full path of the entry assembly. A host's domain without one (a test runner's)
+        /// gives the assembly whose config file the domain reads.
         /// </summary>
         public static string CurrentEntryAssembly
         {
             get
             {
-                Assembly assy = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
+                Assembly assy = Assembly.GetEntryAssembly();
+                if (assy == null)
+                {
+                    return Path.ChangeExtension(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile, null);
+                }
                 return assy.Location;
             }
         }

@@ -101,7 +101,7 @@ namespace pfFolderSize
         /// <summary>
         /// A double-click on a folder row shows that folder.
         /// </summary>
-        private void tdbgridFolderStats_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
+        internal void tdbgridFolderStats_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
             if (e.RowIndex >= 0)
             {

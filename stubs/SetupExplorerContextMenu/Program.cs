@@ -20,9 +20,9 @@ namespace SetupExplorerContextMenu
                 return 1;
             }
 
-            string logFolder = Path.GetDirectoryName(Path.GetFullPath(args[2]));
-            Directory.CreateDirectory(logFolder);
-            File.AppendAllText(args[2], DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + args[0] + " " + args[1] + Environment.NewLine);
+            string logFile = Path.GetFullPath(args[2].Replace('\\', Path.DirectorySeparatorChar));
+            Directory.CreateDirectory(Path.GetDirectoryName(logFile));
+            File.AppendAllText(logFile, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + args[0] + " " + args[1] + Environment.NewLine);
 
             return 0;
         }

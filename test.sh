@@ -1,0 +1,21 @@
+#!/usr/bin/env bash
+# Builds everything and runs every test under Mono; ends with "N passed, N failed".
+set -u
+cd "$(dirname "$0")"
+dotnet build tests/pfFolderSize.Tests/pfFolderSize.Tests.csproj -nologo -v q || exit 1
+if [ -z "${DISPLAY:-}" ]; then
+  Xvfb :97 -screen 0 1280x800x24 >/dev/null 2>&1 &
+  xvfb_pid=$!
+  trap 'kill $xvfb_pid' EXIT
+  export DISPLAY=:97
+  sleep 1
+fi
+export MONO_IOMAP=all
+runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+mono "$runner" tests/pfFolderSize.Tests/bin/Debug/net48/pfFolderSize.Tests.dll -parallel none -noshadow -xml TestResults.xml "$@"
+rc=$?
+total=$(grep -o 'total="[0-9]*"' TestResults.xml | head -1 | grep -o '[0-9]*')
+failed=$(grep -o 'failed="[0-9]*"' TestResults.xml | head -1 | grep -o '[0-9]*')
+passed=$(grep -o 'passed="[0-9]*"' TestResults.xml | head -1 | grep -o '[0-9]*')
+echo "${passed:-0} passed, ${failed:-0} failed"
+[ "$rc" -eq 0 ] && [ "${total:-0}" -gt 0 ]
