@@ -72,6 +72,7 @@ namespace C1.Win.C1TrueDBGrid
         }
 
         private C1TrueDBGrid _grid;
+        private StringFormat _noClip = new StringFormat(StringFormatFlags.NoClip | StringFormatFlags.NoWrap);
         private PageSettings _pageSettings = null;
         private string _pageHeader = string.Empty;
         private int _pageHeaderHeight = 0;
@@ -183,16 +184,22 @@ namespace C1.Win.C1TrueDBGrid
         private void PrintPage(object sender, PrintPageEventArgs e)
         {
             Graphics g = e.Graphics;
+            // Drawing in points scaled to hundredths of an inch puts text and lines in the same
+            // place on every runtime (Mono's print graphics place text as if in points).
+            g.PageUnit = GraphicsUnit.Point;
+            g.ScaleTransform(0.72f, 0.72f);
             Rectangle bounds = e.MarginBounds;
             Font font = _grid.Font;
-            int rowHeight = (int)font.GetHeight(g) + 6;
+            int rowHeight = (int)Math.Ceiling(g.MeasureString("Ag", font).Height) + 6;
+            int headerHeight = Math.Max(_pageHeaderHeight, (int)Math.Ceiling(g.MeasureString(_pageHeader, _pageHeaderStyle.Font, bounds.Width).Height));
+            int footerHeight = Math.Max(_pageFooterHeight, (int)Math.Ceiling(g.MeasureString(_pageFooter, _pageFooterStyle.Font, bounds.Width).Height));
             List<DataGridViewColumn> columns = GetVisibleColumns();
             int rowCount = _grid.Rows.Count - (_grid.AllowUserToAddRows ? 1 : 0);
-            int rowsPerPage = Math.Max(1, (bounds.Height - _pageHeaderHeight - _pageFooterHeight) / rowHeight - 1);
+            int rowsPerPage = Math.Max(1, (bounds.Height - headerHeight - footerHeight) / rowHeight - 1);
             int pageCount = Math.Max(1, (rowCount + rowsPerPage - 1) / rowsPerPage);
             _pageNumber++;
 
-            g.DrawString(_pageHeader, _pageHeaderStyle.Font, Brushes.Black, new RectangleF(bounds.Left, bounds.Top, bounds.Width, _pageHeaderHeight));
+            g.DrawString(_pageHeader, _pageHeaderStyle.Font, Brushes.Black, new RectangleF(bounds.Left, bounds.Top, bounds.Width, headerHeight), _noClip);
 
             int totalWidth = 0;
             foreach (DataGridViewColumn col in columns)
@@ -201,7 +208,7 @@ namespace C1.Win.C1TrueDBGrid
             }
             float scale = totalWidth > bounds.Width ? (float)bounds.Width / totalWidth : 1f;
 
-            int y = bounds.Top + _pageHeaderHeight;
+            int y = bounds.Top + headerHeight;
             List<string> texts = new List<string>();
             foreach (DataGridViewColumn col in columns)
             {
@@ -223,10 +230,10 @@ namespace C1.Win.C1TrueDBGrid
             }
 
             string footer = _pageFooter.Replace("\\p", _pageNumber.ToString()).Replace("\\P", pageCount.ToString());
-            using (StringFormat sf = new StringFormat())
+            using (StringFormat sf = new StringFormat(StringFormatFlags.NoClip))
             {
                 sf.Alignment = _pageFooterStyle.HorizontalAlignment == AlignHorzEnum.Center ? StringAlignment.Center : StringAlignment.Near;
-                g.DrawString(footer, _pageFooterStyle.Font, Brushes.Black, new RectangleF(bounds.Left, bounds.Bottom - _pageFooterHeight, bounds.Width, _pageFooterHeight), sf);
+                g.DrawString(footer, _pageFooterStyle.Font, Brushes.Black, new RectangleF(bounds.Left, bounds.Bottom - footerHeight, bounds.Width, footerHeight), sf);
             }
 
             e.HasMorePages = _nextRow < rowCount;
@@ -242,7 +249,7 @@ namespace C1.Win.C1TrueDBGrid
                 {
                     g.DrawRectangle(Pens.Black, cell.X, cell.Y, cell.Width, cell.Height);
                 }
-                g.DrawString(texts[i], font, Brushes.Black, new RectangleF(cell.X + 2, cell.Y + 3, cell.Width - 4, cell.Height - 3));
+                g.DrawString(texts[i], font, Brushes.Black, new RectangleF(cell.X + 2, cell.Y + 3, cell.Width - 4, cell.Height), _noClip);
                 left += cell.Width;
             }
         }

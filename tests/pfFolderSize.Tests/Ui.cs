@@ -44,7 +44,7 @@ namespace pfFolderSize.Tests
         public static MainForm OpenScanned(string folder)
         {
             MainForm frm = null;
-            Run(delegate { frm = Open(folder); });
+            Run(delegate { frm = folder == null ? Open() : Open(folder); });
             return frm;
         }
 
