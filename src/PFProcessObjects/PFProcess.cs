@@ -144,14 +144,17 @@ namespace PFProcessObjects
                 if (_maxProcessRunSeconds > 0 && !p.WaitForExit(_maxProcessRunSeconds * 1000))
                 {
                     p.Kill();
-                    p.WaitForExit();
+                    p.WaitForExit(5000);
                     lock (_msg)
                     {
                         _msg.Append("Process stopped after running more than " + _maxProcessRunSeconds.ToString() + " seconds." + Environment.NewLine);
                     }
                 }
-                p.WaitForExit();
-                _processExitCode = p.ExitCode;
+                else
+                {
+                    p.WaitForExit();
+                }
+                _processExitCode = p.HasExited ? p.ExitCode : -1;
             }
         }
 
