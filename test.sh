@@ -4,11 +4,7 @@ set -u
 cd "$(dirname "$0")"
 dotnet build tests/pfFolderSize.Tests/pfFolderSize.Tests.csproj -nologo -v q || exit 1
 if [ -z "${DISPLAY:-}" ]; then
-  Xvfb :97 -screen 0 1280x800x24 >/dev/null 2>&1 &
-  xvfb_pid=$!
-  trap 'kill $xvfb_pid' EXIT
-  export DISPLAY=:97
-  sleep 1
+  exec xvfb-run -a -s "-screen 0 1280x800x24" "$0" "$@"
 fi
 export MONO_IOMAP=all
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
