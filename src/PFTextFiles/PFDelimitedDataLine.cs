@@ -16,6 +16,7 @@ namespace PFTextFiles
         private string _columnSeparator = ",";
         private string _lineTerminator = "\r\n";
         private bool _columnNamesOnFirstLine = true;
+        private static readonly char[] _charsToQuote = new char[] { '"', '\r', '\n' };
 
         #endregion
         #region PFDelimitedDataLine CTORs
@@ -90,7 +91,7 @@ namespace PFTextFiles
                 {
                     sb.Append(_columnSeparator);
                 }
-                if ((_columnSeparator.Length > 0 && value.Contains(_columnSeparator)) || value.IndexOfAny(new char[] { '"', '\r', '\n' }) >= 0)
+                if ((_columnSeparator.Length > 0 && value.Contains(_columnSeparator)) || value.IndexOfAny(_charsToQuote) >= 0)
                 {
                     value = "\"" + value.Replace("\"", "\"\"") + "\"";
                 }

@@ -307,9 +307,10 @@ namespace pfFolderSize
         public void InitMruList()
         {
             string[] files = Properties.Settings.Default.MruList.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+            int maxEntries = MaxMruListEntries;
 
             mnuFileRecentFiles.DropDownItems.Clear();
-            for (int i = 0; i < files.Length && i < MaxMruListEntries; i++)
+            for (int i = 0; i < files.Length && i < maxEntries; i++)
             {
                 ToolStripMenuItem item = new ToolStripMenuItem("&" + (i + 1).ToString() + " " + files[i]);
                 item.Tag = files[i];
@@ -325,12 +326,13 @@ namespace pfFolderSize
         private void AddToMruList(string fileName)
         {
             List<string> files = new List<string>(Properties.Settings.Default.MruList.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries));
+            int maxEntries = MaxMruListEntries;
 
             files.RemoveAll(delegate (string f) { return String.Compare(f, fileName, StringComparison.OrdinalIgnoreCase) == 0; });
             files.Insert(0, fileName);
-            if (files.Count > MaxMruListEntries)
+            if (files.Count > maxEntries)
             {
-                files.RemoveRange(MaxMruListEntries, files.Count - MaxMruListEntries);
+                files.RemoveRange(maxEntries, files.Count - maxEntries);
             }
             Properties.Settings.Default.MruList = String.Join("|", files.ToArray());
             Properties.Settings.Default.Save();
