@@ -1797,9 +1797,9 @@ namespace pfFolderSize
 
                 row["StatsAsOfDate"] = fileInDir.StatsAsOfDate;
                 row["ItemType"] = "File";
-                // For files, ItemFolderName, ItemParentFolder and PathRoot come from the
-                // containing folder's values, not from the file's own path.
-                row["ItemFolderName"] = Path.GetDirectoryName(dirstats.FullName) + "\\";
+                // For files, ItemFolderName and ItemParentFolder name the containing folder, and
+                // PathRoot comes from the containing folder's values.
+                row["ItemFolderName"] = dirstats.FullName + "\\";
                 row["ItemName"] = fileInDir.Name;
                 row["FileExtension"] = fileInDir.Extension;
                 row["ItemSize"] = fileInDir.Size;
@@ -1815,7 +1815,7 @@ namespace pfFolderSize
                 row["LastAccessTimeUtc"] = fileInDir.LastAccessTimeUtc;
                 row["Attributes"] = attr.ToString();
                 row["ItemFullName"] = fileInDir.FullName;
-                row["ItemParentFolder"] = dirstats.ParentDirectory;
+                row["ItemParentFolder"] = dirstats.FullName;
                 row["PathRoot"] = dirstats.PathRoot;
 
                 dt.Rows.Add(row);

@@ -40,6 +40,9 @@ namespace pfFolderSize.Tests
             Assert.Equal(TreeOrder, ItemNames(lines, ","));
             Assert.Contains(",File,", lines[7]);
             Assert.Contains(",d.txt,.txt,3,0,0,", lines[8]);
+            string[] bBin = lines[6].Split(',');
+            string sub1 = Path.Combine(root, "sub1");
+            Assert.Equal(new string[] { sub1 + "\\", sub1 }, new string[] { bBin[2], bBin[16] });
 
             string txt = root + ".txt";
             Action<Form> chooseTab = delegate (Form f)
