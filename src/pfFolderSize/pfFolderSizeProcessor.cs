@@ -863,6 +863,7 @@ namespace pfFolderSize
                 printInfo.PageFooter = rptFooter.ToString();
                 printInfo.PageFooterHeight = (int)sf1.Height;
                 printInfo.PageFooterStyle.Font = fnt;
+                printInfo.PageSettings.PrinterSettings = _currentPrinterSettings;
 
 
                 if (preview)
