@@ -266,7 +266,9 @@ namespace pfFolderSize
 
         private void mnuToolsAppSettings_Click(object sender, EventArgs e)
         {
-            _processor.ShowAppConfigManager();
+            // Posted, so the menu has closed and let go of the mouse before the processor waits
+            // for the settings manager to end.
+            this.BeginInvoke(new MethodInvoker(_processor.ShowAppConfigManager));
         }
 
         #endregion

@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using System.Windows.Forms;
 using System.Xml;
 using Xunit;
 using pfFolderSize;
@@ -67,7 +68,7 @@ namespace pfFolderSize.Tests
             user.Start();
             try
             {
-                Assert.Empty(Ui.Run(frm.mnuToolsAppSettings.PerformClick));
+                Assert.Empty(Ui.Run(delegate { frm.mnuToolsAppSettings.PerformClick(); Application.DoEvents(); }));
                 user.Join();
                 Assert.Single(frm.mnuFileRecentFiles.DropDownItems);
             }
