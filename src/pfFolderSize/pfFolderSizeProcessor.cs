@@ -160,6 +160,7 @@ namespace pfFolderSize
                         _msg.Append(_folderToProcess);
 
                         AppGlobals.AppMessages.DisplayErrorMessage(_msg.ToString());
+                        return;
                     }
                 }
                 else
@@ -167,6 +168,7 @@ namespace pfFolderSize
                     _msg.Length = 0;
                     _msg.Append("No root folder specified.");
                     AppGlobals.AppMessages.DisplayWarningMessage(_msg.ToString());
+                    return;
                 }
 
                 // Reset the current tree view.
@@ -504,10 +506,6 @@ namespace pfFolderSize
             PFFileSystemObjects.PFDirectoryStats dirEx;
 
             dirEx = _directoryStats;
-            if (dirEx == null)
-            {
-                return;
-            }
 
             _frm.treeviewFolders.Nodes.Clear();
             _frm.Refresh();
@@ -665,10 +663,6 @@ namespace pfFolderSize
         private void ResetTreeViewSelection()
         {
             TreeNode foundNode = null;
-            if (_frm.treeviewFolders.Nodes.Count == 0)
-            {
-                return;
-            }
 
             // Find the tree node for the folder that is being displayed
             if (PFFileSystemObjects.PFDirectory.FolderNamesAreEqual(_frm.treeviewFolders.Nodes[0].Tag.ToString(), _frm.txtSelectedFolder.Text))
@@ -858,6 +852,7 @@ namespace pfFolderSize
                 SizeF sf1;
                 sf1 = new SizeF();
                 sf1 = gr.MeasureString(rptFooter.ToString(), fnt);
+                gr.Dispose();
 
                 printInfo.PageFooterStyle.HorizontalAlignment = C1.Win.C1TrueDBGrid.AlignHorzEnum.Center;
                 printInfo.PageFooter = rptFooter.ToString();
@@ -874,6 +869,7 @@ namespace pfFolderSize
                 {
                     printInfo.Print();
                 }
+                fnt.Dispose();
 
             }
             catch (System.Exception e)
@@ -2054,6 +2050,10 @@ namespace pfFolderSize
             }
             finally
             {
+                if (txtFile != null)
+                {
+                    txtFile.CloseFile();
+                }
                 // Restore current cursor.
                 Cursor.Current = curCursor;
             }
