@@ -141,9 +141,14 @@ namespace pfFolderSizeObjects
 
 			TextWriter writer = new StreamWriter(filePath);
 
-			serializer.Serialize(writer, this);
-
-			writer.Close();
+			try
+			{
+				serializer.Serialize(writer, this);
+			}
+			finally
+			{
+				writer.Close();
+			}
 		}
 
 		/// <summary>
@@ -156,9 +161,15 @@ namespace pfFolderSizeObjects
 
 			TextReader reader = new StreamReader(filePath);
 
-			pfFolderItem retItem = (pfFolderItem)serializer.Deserialize(reader);
-
-			reader.Close();
+			pfFolderItem retItem = null;
+			try
+			{
+				retItem = (pfFolderItem)serializer.Deserialize(reader);
+			}
+			finally
+			{
+				reader.Close();
+			}
 
 			return retItem;
 		}

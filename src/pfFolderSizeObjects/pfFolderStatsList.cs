@@ -66,9 +66,14 @@ namespace pfFolderSizeObjects
 
 			TextWriter writer = new StreamWriter(filePath);
 
-			serializer.Serialize(writer, this);
-
-			writer.Close();
+			try
+			{
+				serializer.Serialize(writer, this);
+			}
+			finally
+			{
+				writer.Close();
+			}
 		}
 
 		/// <summary>
@@ -81,9 +86,15 @@ namespace pfFolderSizeObjects
 
 			TextReader reader = new StreamReader(filePath);
 
-			pfFolderStatsList retItem = (pfFolderStatsList)serializer.Deserialize(reader);
-
-			reader.Close();
+			pfFolderStatsList retItem = null;
+			try
+			{
+				retItem = (pfFolderStatsList)serializer.Deserialize(reader);
+			}
+			finally
+			{
+				reader.Close();
+			}
 
 			return retItem;
 		}

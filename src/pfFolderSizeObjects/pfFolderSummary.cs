@@ -134,9 +134,14 @@ namespace pfFolderSizeObjects
 			// StreamWriter writes UTF-8. LoadFromXmlFile reads the file back with a StreamReader.
 			TextWriter writer = new StreamWriter(filePath);
 
-			serializer.Serialize(writer, this);
-
-			writer.Close();
+			try
+			{
+				serializer.Serialize(writer, this);
+			}
+			finally
+			{
+				writer.Close();
+			}
 		}
 
 		/// <summary>
@@ -149,9 +154,15 @@ namespace pfFolderSizeObjects
 
 			TextReader reader = new StreamReader(filePath);
 
-			pfFolderSummary retItem = (pfFolderSummary)serializer.Deserialize(reader);
-
-			reader.Close();
+			pfFolderSummary retItem = null;
+			try
+			{
+				retItem = (pfFolderSummary)serializer.Deserialize(reader);
+			}
+			finally
+			{
+				reader.Close();
+			}
 
 			return retItem;
 		}
