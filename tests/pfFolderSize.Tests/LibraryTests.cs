@@ -122,7 +122,8 @@ namespace pfFolderSize.Tests
             Assert.Contains("out", p.ProcessMessages);
             Assert.Contains("err", p.ProcessMessages);
 
-            p.Arguments = "-c \"sleep 30\"";
+            // exec: the killed process is the one holding the output pipes, so none outlives the test.
+            p.Arguments = "-c \"exec sleep 30\"";
             p.MaxProcessRunSeconds = 1;
             DateTime start = DateTime.Now;
             p.Run();
