@@ -123,11 +123,11 @@ namespace pfFolderSize
                         tmr.ShowMilliseconds = false;
                         // The folder scan runs on a separate thread so the form can keep showing
                         // elapsed time while the scan runs.
-                        Thread _workerThread = new Thread(this.GetDirectoryStatsFromOS);
+                        Thread workerThread = new Thread(this.GetDirectoryStatsFromOS);
                         _getStatsFromOSFinished = false;
                         tmr.Start();
 
-                        _workerThread.Start();
+                        workerThread.Start();
 
                         // wait while getting directory statistics.
                         while (!_getStatsFromOSFinished)
@@ -140,7 +140,7 @@ namespace pfFolderSize
                         }
 
                         tmr.Stop();
-                        _workerThread = null;
+                        workerThread = null;
                         tmr = null;
 
                         // Get the updated folder statistics.
@@ -827,9 +827,7 @@ namespace pfFolderSize
                 // need to find out how much vertical space to reserve for header and footer.
                 Graphics gr = this._frm.tdbgridFolderStats.CreateGraphics();
                 Font fnt = new System.Drawing.Font("Lucida Console", 10);
-                SizeF sf;
-                sf = new SizeF();
-                sf = gr.MeasureString(rptHeader.ToString(), fnt);
+                SizeF sf = gr.MeasureString(rptHeader.ToString(), fnt);
 
                 // Print any special header lines here
                 printInfo.PageHeader = rptHeader.ToString();
@@ -849,9 +847,7 @@ namespace pfFolderSize
                 rptFooter.Append(Environment.NewLine);
                 rptFooter.Append(DateTime.Now.ToString("f"));
 
-                SizeF sf1;
-                sf1 = new SizeF();
-                sf1 = gr.MeasureString(rptFooter.ToString(), fnt);
+                SizeF sf1 = gr.MeasureString(rptFooter.ToString(), fnt);
                 gr.Dispose();
 
                 printInfo.PageFooterStyle.HorizontalAlignment = C1.Win.C1TrueDBGrid.AlignHorzEnum.Center;
@@ -942,10 +938,10 @@ namespace pfFolderSize
                 // The name is padded and then cut to exactly 35 characters, so every row keeps the
                 // same column positions. For example, a 40-character name loses its last 5
                 // characters.
-                _str.Append(LeftAlignText(statsList.FolderItems[i].ItemName.ToString(), 35).Substring(0, 35));
+                _str.Append(LeftAlignText(statsList.FolderItems[i].ItemName, 35).Substring(0, 35));
                 _str.Append(RightAlignText(statsList.FolderItems[i].NumBytes.ToString("#,##0"), 15));
                 _str.Append(RightAlignText(statsList.FolderItems[i].DateLastModified.ToString("MM/dd/yyyy HH:mm:ss"), 20));
-                _str.Append(RightAlignText(statsList.FolderItems[i].ItemAttributes.ToString(), 7));
+                _str.Append(RightAlignText(statsList.FolderItems[i].ItemAttributes, 7));
                 _str.Append(Environment.NewLine);
             }
 
@@ -965,7 +961,6 @@ namespace pfFolderSize
             int paddingSize = 0;
 
             result = value;
-            int size = result.Length;
 
 
             paddingSize = maxSize - result.Length;
@@ -991,7 +986,6 @@ namespace pfFolderSize
             int paddingSize = 0;
 
             result = value;
-            int size = result.Length;
 
             paddingSize = maxSize - result.Length;
 
@@ -1208,7 +1202,7 @@ namespace pfFolderSize
                         Cursor.Current = Cursors.Default;
 
                         _frm.txtRefreshingFolderStatsMessage.Visible = false;
-                        _frm.txtRefreshingFolderStatsMessage.Text = "Refreshing folder size stats for root folder.";
+                        _frm.txtRefreshingFolderStatsMessage.Text = this.DefaultRefreshMessage;
                         _frm.Refresh();
                     }
                 }
@@ -1304,7 +1298,7 @@ namespace pfFolderSize
 
                         Cursor.Current = Cursors.Default;
                         _frm.txtRefreshingFolderStatsMessage.Visible = false;
-                        _frm.txtRefreshingFolderStatsMessage.Text = "Refreshing folder size stats for root folder.";
+                        _frm.txtRefreshingFolderStatsMessage.Text = this.DefaultRefreshMessage;
                         _frm.Refresh();
                     }
                 }
@@ -1890,7 +1884,7 @@ namespace pfFolderSize
                     {
                         // Excel cells are 1-based. Row 1 holds the column names, so data row y
                         // goes to sheet row y+2.
-                        xlsApp.Cells[1, i + 1] = dt.Columns[i].ColumnName.ToString();
+                        xlsApp.Cells[1, i + 1] = dt.Columns[i].ColumnName;
                     }
 
                     //Set the data
