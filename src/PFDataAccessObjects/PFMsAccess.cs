@@ -33,7 +33,7 @@ namespace PFDataAccessObjects
     {
         #region PFMsAccess property fields
 
-        private StringBuilder _msg = new StringBuilder();
+        private StringBuilder _sql = new StringBuilder();
         private string _databasePath = string.Empty;
         private PFAccessOleDbProvider _oleDbProvider = PFAccessOleDbProvider.AceOleDbProvider;
         private OleDbConnection _conn = null;
@@ -146,22 +146,22 @@ namespace PFDataAccessObjects
         {
             bool openedHere = !IsConnected;
 
-            _msg.Length = 0;
-            _msg.Append("CREATE TABLE [");
-            _msg.Append(dt.TableName);
-            _msg.Append("] (");
+            _sql.Length = 0;
+            _sql.Append("CREATE TABLE [");
+            _sql.Append(dt.TableName);
+            _sql.Append("] (");
             for (int i = 0; i < dt.Columns.Count; i++)
             {
                 if (i > 0)
                 {
-                    _msg.Append(", ");
+                    _sql.Append(", ");
                 }
-                _msg.Append("[");
-                _msg.Append(dt.Columns[i].ColumnName);
-                _msg.Append("] ");
-                _msg.Append(GetAccessType(dt.Columns[i]));
+                _sql.Append("[");
+                _sql.Append(dt.Columns[i].ColumnName);
+                _sql.Append("] ");
+                _sql.Append(GetAccessType(dt.Columns[i]));
             }
-            _msg.Append(")");
+            _sql.Append(")");
 
             try
             {
@@ -169,7 +169,7 @@ namespace PFDataAccessObjects
                 {
                     OpenConnection();
                 }
-                using (OleDbCommand cmd = new OleDbCommand(_msg.ToString(), _conn))
+                using (OleDbCommand cmd = new OleDbCommand(_sql.ToString(), _conn))
                 {
                     cmd.ExecuteNonQuery();
                 }
@@ -217,22 +217,22 @@ namespace PFDataAccessObjects
         {
             StringBuilder values = new StringBuilder();
 
-            _msg.Length = 0;
-            _msg.Append("INSERT INTO [");
-            _msg.Append(dt.TableName);
-            _msg.Append("] (");
+            _sql.Length = 0;
+            _sql.Append("INSERT INTO [");
+            _sql.Append(dt.TableName);
+            _sql.Append("] (");
             for (int i = 0; i < dt.Columns.Count; i++)
             {
-                _msg.Append(i > 0 ? ", [" : "[");
-                _msg.Append(dt.Columns[i].ColumnName);
-                _msg.Append("]");
+                _sql.Append(i > 0 ? ", [" : "[");
+                _sql.Append(dt.Columns[i].ColumnName);
+                _sql.Append("]");
                 values.Append(i > 0 ? ", ?" : "?");
             }
-            _msg.Append(") VALUES (");
-            _msg.Append(values.ToString());
-            _msg.Append(")");
+            _sql.Append(") VALUES (");
+            _sql.Append(values.ToString());
+            _sql.Append(")");
 
-            using (OleDbCommand cmd = new OleDbCommand(_msg.ToString(), _conn))
+            using (OleDbCommand cmd = new OleDbCommand(_sql.ToString(), _conn))
             {
                 foreach (DataRow row in dt.Rows)
                 {

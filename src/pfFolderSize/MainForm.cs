@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using System.Windows.Forms;
 using pfFolderSizeObjects;
 using AppGlobals;
@@ -15,7 +14,6 @@ namespace pfFolderSize
     {
         #region MainForm fields
 
-        private StringBuilder _msg = new StringBuilder();
         private pfFolderSizeProcessor _processor = new pfFolderSizeProcessor();
         private string[] _args;
 
