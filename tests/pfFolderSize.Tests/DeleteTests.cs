@@ -8,7 +8,7 @@ using pfFolderSize;
 namespace pfFolderSize.Tests
 {
     /// <summary>
-    /// Job 6: delete the selected grid rows after a Yes/No/Cancel prompt.
+    /// Delete the selected grid rows after a Yes/No/Cancel prompt.
     /// </summary>
     public class DeleteTests
     {

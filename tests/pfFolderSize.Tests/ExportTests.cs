@@ -9,7 +9,7 @@ using pfFolderSize;
 namespace pfFolderSize.Tests
 {
     /// <summary>
-    /// Job 8: exports of the whole tree, one row per folder and file in the processor's order.
+    /// Exports of the whole tree, one row per folder and file in the processor's order.
     /// </summary>
     public class ExportTests
     {

@@ -7,7 +7,7 @@ using pfFolderSize;
 namespace pfFolderSize.Tests
 {
     /// <summary>
-    /// Jobs 4 and 5: save and reopen statistics, repeat the last operation, Recent Files.
+    /// Save and reopen statistics, repeat the last operation, Recent Files.
     /// </summary>
     public class FileTests
     {

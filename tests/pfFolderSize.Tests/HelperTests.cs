@@ -12,7 +12,7 @@ using pfFolderSize;
 namespace pfFolderSize.Tests
 {
     /// <summary>
-    /// Jobs 9 to 11: the two helper programs and the application log.
+    /// The two helper programs and the application log.
     /// </summary>
     public class HelperTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 namespace pfFolderSize.Tests
 {
     /// <summary>
-    /// Job 12 and the libraries the jobs rest on.
+    /// The statistics objects and the libraries that the program rests on.
     /// </summary>
     public class LibraryTests
     {

@@ -11,7 +11,7 @@ using pfFolderSize;
 namespace pfFolderSize.Tests
 {
     /// <summary>
-    /// Job 7: print preview, page setup, printer settings and printing the grid (to the PDF printer).
+    /// Print preview, page setup, printer settings and printing the grid (to the PDF printer).
     /// </summary>
     public class PrintTests
     {

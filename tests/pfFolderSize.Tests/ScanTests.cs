@@ -9,7 +9,7 @@ using pfFolderSize;
 namespace pfFolderSize.Tests
 {
     /// <summary>
-    /// Jobs 1 to 3: scan, navigate, tree totals.
+    /// Scan, navigate, tree totals.
     /// </summary>
     public class ScanTests
     {
